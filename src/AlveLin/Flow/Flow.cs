@@ -1,0 +1,51 @@
+using System.Runtime.InteropServices;
+using System.IO.Ports;
+
+namespace AlveLin.Flow
+{
+    /// <summary>
+    /// Field order and widths must match the native runtime. Structs are sequential by default, so
+    /// moving or resizing a field shifts every later offset.
+    /// </summary>
+    public struct FlowData
+    {
+        public int start_cmd;
+        public int stop_cmd;
+        public int rst_cmd; // not use
+        public int pause_cmd;
+        public int mask;
+        public int single_mode;
+        public int next_step;
+        public int cur_phase;
+        public int error;
+
+        /// <summary>
+        /// Each name buffer is fixed at 64 bytes. Longer text cannot fit.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, Size = 64)]
+        public unsafe struct FlowNameBuffer
+        {
+            public fixed byte FixedElementField[64];
+        }
+        public FlowNameBuffer flow_name;
+
+        [StructLayout(LayoutKind.Sequential, Size = 64)]
+        public unsafe struct CurNameBuffer
+        {
+            public fixed byte FixedElementField[64];
+        }
+        public CurNameBuffer cur_name;
+
+        [StructLayout(LayoutKind.Sequential, Size = 64)]
+        public unsafe struct NextNameBuffer
+        {
+            public fixed byte FixedElementField[64];
+        }
+        public NextNameBuffer next_name;
+    }
+
+    /// <summary>
+    /// Shared as int: -1 error, 0 finished, 1 still waiting.
+    /// </summary>
+    public enum FlowRet : int { ERROR = -1, FINISH = 0, WAIT = 1 };
+}
