@@ -16,6 +16,9 @@ namespace FlowActions
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal FlowAction(string name, AlveLin.Flow.FlowType type, object para)
 		{
+			ActionName = name;
+			Handler = type;
+			Argument = para;
 		}
 	}
 }

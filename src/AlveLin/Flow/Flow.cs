@@ -48,4 +48,9 @@ namespace AlveLin.Flow
     /// Shared as int: -1 error, 0 finished, 1 still waiting.
     /// </summary>
     public enum FlowRet : int { ERROR = -1, FINISH = 0, WAIT = 1 };
+
+    /// <summary>
+    /// The handler of one queued step, called each cycle until it returns FINISH or ERROR.
+    /// </summary>
+    public delegate FlowRet FlowType(bool enable, int index, object para);
 }

@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 
+using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using AlveLin.Model;
 using FlowActions;
+using FlowParameters;
+using YKCat2;
 
 namespace AlveLin.Flow
 {
@@ -43,16 +47,65 @@ namespace AlveLin.Flow
         private int stepIndex;
         private int stepCount;
         private bool running;
+        private Thread thread;
+        /// <summary>
+        /// Stopwatch ticks at which SetAct began the current step: 0 before it begins, -1 once it
+        /// has finished and waits for next_step.
+        /// </summary>
+        private long stepTick;
 
         /// <param name="data">FlowData</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public unsafe FlowEngine(FlowData* data)
         {
+            config = data;
+            actions = new List<FlowAction>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void Process()
+        unsafe void Process()
         {
+            FlowData* data = config;
+            if (data->start_cmd != 0)
+            {
+                stepIndex = 0;
+                stepCount = actions.Count;
+                stepTick = 0;
+                Finish = false;
+                error = false;
+                data->error = 0;
+                data->start_cmd = 0;
+            }
+            if (data->stop_cmd != 0)
+            {
+                stepCount = stepIndex;
+                data->stop_cmd = 0;
+            }
+            Mask = data->mask != 0;
+            if (stepIndex < stepCount && data->pause_cmd == 0)
+            {
+                FlowAction act = actions[stepIndex];
+                FlowRet ret = stepTick < 0 ? FlowRet.FINISH : act.Handler(!Mask, stepIndex, act.Argument);
+                if (ret == FlowRet.ERROR)
+                {
+                    error = true;
+                    data->error = 1;
+                    stepCount = stepIndex;
+                }
+                else if (ret == FlowRet.FINISH && data->single_mode != 0 && data->next_step == 0)
+                    stepTick = -1;
+                else if (ret == FlowRet.FINISH)
+                {
+                    data->next_step = 0;
+                    Advance();
+                }
+            }
+            data->cur_phase = stepIndex;
+            curTip = stepIndex < actions.Count ? actions[stepIndex].ActionName : "";
+            nextTip = stepIndex + 1 < actions.Count ? actions[stepIndex + 1].ActionName : "";
+            MemOper.StrToByte(Name, data->flow_name.FixedElementField, MemOper.NAME_LEN);
+            MemOper.StrToByte(curTip, data->cur_name.FixedElementField, MemOper.NAME_LEN);
+            MemOper.StrToByte(nextTip, data->next_name.FixedElementField, MemOper.NAME_LEN);
         }
 
         #region 流程引擎
@@ -62,6 +115,11 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WorkHeart()
         {
+            while (running)
+            {
+                Process();
+                Thread.Sleep(1);
+            }
         }
 
         /// <summary>
@@ -70,11 +128,17 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
+            running = true;
+            thread = new Thread(WorkHeart) { IsBackground = true };
+            thread.Start();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Advance()
         {
+            stepTick = 0;
+            if (++stepIndex >= stepCount)
+                Finish = true;
         }
 
         /// <summary>
@@ -83,6 +147,8 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Stop()
         {
+            running = false;
+            thread?.Join();
         }
         #endregion
 
@@ -93,8 +159,9 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AddAct(string name, FlowType fun, object para)
         {
-            // Always reports success here, so callers cannot detect a rejected action from this
-            // return value.
+            if (fun == null)
+                return false;
+            actions.Add(new FlowAction(name, fun, para));
             return true;
         }
 
@@ -104,6 +171,7 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearAct()
         {
+            actions.Clear();
         }
         #endregion
 
@@ -114,8 +182,34 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         FlowRet SetAct(bool enable, int index, object para)
         {
-            // Returns the default FlowRet, so no step outcome is reported from this method.
-            return default(FlowRet);
+            if (!enable)
+                return FlowRet.FINISH;
+            bool begin = stepTick == 0;
+            if (begin)
+                stepTick = Stopwatch.GetTimestamp();
+            FlowRet ret = FlowRet.FINISH;
+            if (para is AxisParams axis)
+            {
+                for (int i = 0; i < axis.AxisIndex.Length; i++)
+                {
+                    uint a = axis.AxisIndex[i];
+                    if (begin && Device.MoveAbs(a, axis.AbsPos[i], axis.Velocity[i], axis.Acc[i], axis.Dec[i], axis.Jerk[i]) != RetCode.Ok
+                        || Device.InPlace(a, out bool inPlace) != RetCode.Ok)
+                        return FlowRet.ERROR;
+                    if (!inPlace)
+                        ret = FlowRet.WAIT;
+                }
+                return ret;
+            }
+            FlowParams p = (FlowParams)para;
+            for (int i = 0; i < p.DelayUs.Length; i++)
+            {
+                if (begin && p.Enabled[i] && Device.SetOutput(p.OutputIndex[i], p.OutputValue[i]) != RetCode.Ok)
+                    return FlowRet.ERROR;
+                if (Stopwatch.GetElapsedTime(stepTick).TotalMicroseconds < p.DelayUs[i])
+                    ret = FlowRet.WAIT;
+            }
+            return ret;
         }
         #endregion
 
@@ -130,7 +224,7 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AddDigitalOutput(string name, uint outIndex, uint outValue, ulong delayUs)
         {
-            return true;
+            return AddDigitalOutput(name, new[] { outIndex }, new[] { outValue }, new[] { delayUs });
         }
         /// <summary>
         /// The three arrays are used as parallel lists, one entry per output, so they are expected
@@ -139,8 +233,11 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AddDigitalOutput(string name, uint[] outIndex, uint[] outValue, ulong[] delayUs)
         {
-            // Always returns true, whatever the array lengths or contents.
-            return true;
+            if (outValue.Length != outIndex.Length || delayUs.Length != outIndex.Length)
+                return false;
+            bool[] enabled = new bool[outIndex.Length];
+            Array.Fill(enabled, true);
+            return AddAct(name, SetAct, new FlowParams { OutputIndex = outIndex, OutputValue = outValue, DelayUs = delayUs, Enabled = enabled });
         }
 
         /// <summary>
@@ -152,7 +249,7 @@ namespace AlveLin.Flow
         public bool AddDelayUs(string name, ulong delayUs)
         {
             // Delays are given in microseconds; for example 1500 ms is passed as 1500000.
-            return true;
+            return AddAct(name, SetAct, new FlowParams { DelayUs = new[] { delayUs }, Enabled = new[] { false } });
         }
 
         /// <summary>
@@ -161,7 +258,7 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AddSingleAxis(string name, uint axisIndex, double absPos, double velocity, double acc, double dec, double jerk)
         {
-            return true;
+            return AddSingleAxis(name, new[] { axisIndex }, new[] { absPos }, new[] { velocity }, new[] { acc }, new[] { dec }, new[] { jerk });
         }
         /// <summary>
         /// Each array holds one value per axis at the same position, so axisIndex[i] moves to
@@ -170,7 +267,10 @@ namespace AlveLin.Flow
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AddSingleAxis(string name, uint[] axisIndex, double[] absPos, double[] velocity, double[] acc, double[] dec, double[] jerk)
         {
-            return true;
+            int n = axisIndex.Length;
+            if (absPos.Length != n || velocity.Length != n || acc.Length != n || dec.Length != n || jerk.Length != n)
+                return false;
+            return AddAct(name, SetAct, new AxisParams { AxisIndex = axisIndex, AbsPos = absPos, Velocity = velocity, Acc = acc, Dec = dec, Jerk = jerk });
         }
         #endregion
     }

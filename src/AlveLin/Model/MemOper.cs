@@ -1,6 +1,7 @@
 using NoLib;
 using YKCat2;
 using System.Runtime.CompilerServices;
+using System.Text;
 
 namespace AlveLin.Model
 {
@@ -18,10 +19,7 @@ namespace AlveLin.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static NoCode CreateShareMemory(int size, bool rtMode, out ulong addr)
         {
-            // addr is set to zero and Ok is returned, so a zero address can come back alongside
-            // success.
-            addr = 0;
-            return NoCode.Ok;
+            return ShareMem.Create(shareName, size, rtMode, out addr);
         }
 
         /// <summary>
@@ -31,18 +29,20 @@ namespace AlveLin.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static NoCode OpenShareMemory(uint nodeIndex, bool rtMode, ref ulong addr)
         {
-            // Returns the default NoCode value and leaves addr as passed in.
-            return default(NoCode);
+            return ShareMem.Open(nodeIndex, shareName, rtMode, ref addr);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static RetCode LoadNotimeApp(YKM_NODE nodeIndex, string fullname, string filename)
         {
-            return default(RetCode);
+            return Master.LoadApp(nodeIndex, fullname, filename);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public unsafe static void StrToByte(string str, byte* data, int num)
         {
+            byte[] bytes = Encoding.UTF8.GetBytes(str ?? "");
+            for (int i = 0; i < num; i++)
+                data[i] = i < bytes.Length && i < num - 1 ? bytes[i] : (byte)0;
         }
     }
 }

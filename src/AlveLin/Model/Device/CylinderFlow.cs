@@ -29,6 +29,7 @@ namespace AlveLin.Model.Device
         [MethodImpl(MethodImplOptions.NoInlining)]
         public unsafe CylinderFlow(CylinderData* data)
         {
+            config = data;
         }
 
 
@@ -38,12 +39,16 @@ namespace AlveLin.Model.Device
         /// OutputA and OutputB drive the cylinder's two output states.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void OutputA()
+        public unsafe void OutputA()
         {
+            config->outA_ena = 1;
+            config->outB_ena = 0;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void OutputB()
+        public unsafe void OutputB()
         {
+            config->outA_ena = 0;
+            config->outB_ena = 1;
         }
 
         #endregion

@@ -31,4 +31,11 @@ namespace AlveLin.Model.Device
     {
         public int out_index;
     }
+
+    /// <summary>
+    /// The G-code flow's shared block; it holds no field yet.
+    /// </summary>
+    public struct GCodeData
+    {
+    }
 }

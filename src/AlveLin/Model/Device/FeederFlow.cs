@@ -29,6 +29,7 @@ namespace AlveLin.Model.Device
         [MethodImpl(MethodImplOptions.NoInlining)]
         public unsafe FeederFlow(FeederData* data)
         {
+            config = data;
         }
     }
 }

@@ -35,6 +35,7 @@ namespace AlveLin.Model.Device
         [MethodImpl(MethodImplOptions.NoInlining)]
         public unsafe GCodeFlow(GCodeData* data)
         {
+            config = data;
         }
     }
 }
