@@ -48,8 +48,10 @@ public unsafe class FlowEngineTests
     {
         FlowData* data = NewData();
         var engine = new FlowEngine(data);
+        int calls = 0;
+        bool enabled = true;
         engine.AddDigitalOutput("a", 10, 1, 200000);
-        engine.AddDigitalOutput("b", 11, 1, 0);
+        engine.AddAct("b", (enable, index, para) => { calls++; enabled = enable; return FlowRet.FINISH; }, null);
         engine.Start();
 
         data->pause_cmd = 1;
@@ -63,27 +65,27 @@ public unsafe class FlowEngineTests
         data->single_mode = 1;
         data->start_cmd = 1;
         Thread.Sleep(300);
-        Assert.Equal((0, false), (data->cur_phase, engine.Finish));
+        Assert.Equal((0, false, 1), (data->cur_phase, engine.Finish, calls));
         data->next_step = 1;
         WaitFor(() => data->cur_phase == 1 && data->next_step == 0);
+        Thread.Sleep(20);
+        Assert.Equal(2, calls);
         data->single_mode = 0;
         WaitFor(() => engine.Finish);
 
-        Device.SetOutput(11, 0);
         data->start_cmd = 1;
         WaitFor(() => data->start_cmd == 0);
         data->stop_cmd = 1;
         WaitFor(() => data->stop_cmd == 0);
         Thread.Sleep(300);
-        Assert.Equal((0, false, 0u), (data->cur_phase, engine.Finish, Output(11)));
+        Assert.Equal((0, false, 2), (data->cur_phase, engine.Finish, calls));
 
         Device.SetOutput(10, 0);
         data->mask = 1;
         data->start_cmd = 1;
         WaitFor(() => data->start_cmd == 0 && engine.Finish);
         engine.Stop();
-        Assert.True(engine.Mask);
-        Assert.Equal((0u, 0u), (Output(10), Output(11)));
+        Assert.Equal((true, false, 0u), (engine.Mask, enabled, Output(10)));
     }
 
     static void HaltsAt(int phase, Action<FlowEngine> build)
