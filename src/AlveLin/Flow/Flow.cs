@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using System.IO.Ports;
+using AlveLin.Model;
 
 namespace AlveLin.Flow
 {
@@ -22,24 +23,24 @@ namespace AlveLin.Flow
         /// <summary>
         /// Each name buffer is fixed at 64 bytes. Longer text cannot fit.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential, Size = 64)]
+        [StructLayout(LayoutKind.Sequential, Size = MemOper.NAME_LEN)]
         public unsafe struct FlowNameBuffer
         {
-            public fixed byte FixedElementField[64];
+            public fixed byte FixedElementField[MemOper.NAME_LEN];
         }
         public FlowNameBuffer flow_name;
 
-        [StructLayout(LayoutKind.Sequential, Size = 64)]
+        [StructLayout(LayoutKind.Sequential, Size = MemOper.NAME_LEN)]
         public unsafe struct CurNameBuffer
         {
-            public fixed byte FixedElementField[64];
+            public fixed byte FixedElementField[MemOper.NAME_LEN];
         }
         public CurNameBuffer cur_name;
 
-        [StructLayout(LayoutKind.Sequential, Size = 64)]
+        [StructLayout(LayoutKind.Sequential, Size = MemOper.NAME_LEN)]
         public unsafe struct NextNameBuffer
         {
-            public fixed byte FixedElementField[64];
+            public fixed byte FixedElementField[MemOper.NAME_LEN];
         }
         public NextNameBuffer next_name;
     }
